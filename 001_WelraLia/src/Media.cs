@@ -1,0 +1,9 @@
+namespace WelraLia
+{
+    public struct Media
+    {
+        public string @ref;
+        public Track[] track;
+
+    }
+}

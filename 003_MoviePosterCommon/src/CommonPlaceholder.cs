@@ -1,0 +1,9 @@
+namespace MoviePosterCommon
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class CommonPlaceholder
+    {
+    }
+}

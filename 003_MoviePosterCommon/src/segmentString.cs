@@ -1,0 +1,9 @@
+namespace MoviePosterCommon
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class segmentString
+    {
+    }
+}
