@@ -506,7 +506,7 @@ namespace WelraLia
             {
                 pdo = new PosterDisplayObject();
                 pdo.title = details.aggregation.title != null ? details.aggregation.title : "";
-                pdo.header = PosterDisplayHeader.MOVIE;
+                pdo.header = PosterDisplayHeader.movie;
                 try
                 {
                     // year is read from the newly created object, so the tagline uses its default
@@ -560,7 +560,7 @@ namespace WelraLia
                                 pdo.resolution = "480";
                         }
                         catch { }
-                        pdo.aspectRatio = "";
+                        pdo.aspectRatio = 0;
                         // A missing certification throws here and abandons the remaining online
                         // fields, leaving only the fields already set.
                         pdo.mpaaRating = "mpaa_" + details.aggregation.certification.ToLower();

@@ -51,9 +51,9 @@ namespace MediaPlayerInterface
 
     public enum playbackStatus
     {
-        playing,
-        paused,
-        stopped
+        PLAYING,
+        PAUSED,
+        STOPPED
     }
 
     public class MediaArtwork
