@@ -790,8 +790,8 @@ namespace WelraLia
             {
                 try
                 {
-                    // Thread.Abort is used because the loop below never checks _listen. The
-                    // exception from an already finished thread is swallowed.
+                    // The loop below ends once _listen is cleared. Abort is not supported on .NET,
+                    // and that exception, like the one from a finished thread, is swallowed.
                     listenthread.Abort();
                 }
                 catch { }
@@ -847,9 +847,9 @@ namespace WelraLia
             }
             OnMediaPlayerConnectionStatusChanged(_arg);
             
-            // This loop runs until the thread is aborted. It polls every second and does not use
-            // pollingFrequency.
-            while (true)
+            // This loop runs until stopListening clears _listen. It polls every second and does
+            // not use pollingFrequency.
+            while (_listen)
             {
 
                 try
@@ -1030,12 +1030,17 @@ namespace WelraLia
             testdeviceip = "";
             
             Quamevik testplayer = new Quamevik(_zaddress, _zport);
+            DeviceInfo testdevice = testplayer.getDeviceInfo();
+            testdevicename = testdevice.model;
+            testdevicetype = testdevice.firmware;
+            testdeviceip = testdevice.ip;
+            testplayer_deviceInfoChanged(testplayer, EventArgs.Empty);
             this.listen();
             try
             {
                 int tries = 2;
                 int t = 0;
-                // The fields were just set to "", never null, so these loops do not execute.
+                // These loops only count; they wait for nothing.
                 while (testdeviceip == null && t < tries)
                 {
                     t++;
@@ -1172,6 +1177,24 @@ namespace WelraLia
 
         private void buildLibrary()
         {
+            library.Clear();
+            try
+            {
+                // Every movie on the player, with its imdb id from the details call.
+                foreach (SearchResultMovies movie in player.searchVideo("").movies)
+                {
+                    VideoDetails details = player.getVideoDetails(movie.aggregation.id);
+                    string posterurl = "http://" + ServerAddress + ":" + ServerPort + "/QuamevikPoster/getFile/getPoster?id=" + movie.aggregation.id;
+                    library.Add(new posterListObject(details.aggregation.imdbId, movie.aggregation.name, pluginID, posterurl));
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error building library. " + ex.Message);
+            }
+            pluginLibraryEventArgs e = new pluginLibraryEventArgs();
+            e.library = library;
+            OnLibraryUpdated(e);
         }
 
         public event EventHandler LibraryUpdated;

@@ -313,9 +313,8 @@ namespace MoviePosterCommon
             bool returnValue=false;
             try
             {
-                // Both StartsWith tests cannot be true together, so this branch is never entered
-                // and every id goes to the TV path.
-                if ((imdbid.StartsWith("tt")) && (!imdbid.StartsWith("tt")) && (!imdbid.Contains("_")))
+                // IMDB ids without a "_" suffix are looked up as movies; other ids go to the TV path.
+                if ((imdbid.StartsWith("tt")) && (!imdbid.Contains("_")))
                 {
                     try
                     {
@@ -523,10 +522,8 @@ namespace MoviePosterCommon
                                             this.RTcriticScore = rating.Score + "%";
                                         break;
                                     case "audience_rating":
-                                        // A "-1" audience rating blanks the critic score, not the
-                                        // audience rating.
                                         if (rating.Score == "-1")
-                                            this.RTcriticScore = "   ";
+                                            this.RTaudienceRating = "   ";
                                         else
                                             this.RTaudienceRating = rating.Score;
                                         break;
