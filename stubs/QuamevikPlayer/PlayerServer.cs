@@ -44,7 +44,7 @@ namespace QuamevikPlayer
 
         public void Resume()
         {
-            lock (sync) { since = DateTime.UtcNow; paused = false; }
+            lock (sync) { position = Position(); since = DateTime.UtcNow; paused = false; }
         }
 
         public void Stop()

@@ -41,7 +41,6 @@ namespace WatTmdb.V3
 
     public class NamedItem
     {
-        public int id { get; set; }
         public string name { get; set; }
     }
 
@@ -78,7 +77,6 @@ namespace WatTmdb.V3
     {
         public string iso_3166_1 { get; set; }
         public string certification { get; set; }
-        public string release_date { get; set; }
     }
 
     public class TmdbMovieReleases
