@@ -66,6 +66,11 @@ namespace Tests
             events.Clear();
             plugin.getConnectedHostProperties().Wait();
             Assert.False(events.Single().isConnected);
+
+            // Listening to an unreachable player reports it disconnected, first event included.
+            plugin.startListening();
+            Assert.True(Host.WaitFor(() => events.Count == 3));
+            Assert.All(events, e => Assert.False(e.isConnected));
         }
 
         [Fact]
@@ -121,6 +126,12 @@ namespace Tests
             now = plugin.getNowPlaying();
             Assert.Equal("dolbytruehd", now.audioCodec);
             Assert.Equal("2160", now.resolution);
+
+            // With no certification the online fields are still taken.
+            player.Play(4);
+            now = plugin.getNowPlaying();
+            Assert.Equal("", now.mpaaRating);
+            Assert.Equal("The desert keeps its promises.", now.tagline);
 
             player.Play(3);
             now = plugin.getNowPlaying();

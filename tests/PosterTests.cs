@@ -103,7 +103,7 @@ namespace Tests
             Assert.Equal("Rotten", pdo.RTcriticRating);
             Assert.Equal("   ", pdo.RTcriticScore);
             Assert.Equal("   ", pdo.RTaudienceRating);
-            Assert.Equal("-1%", pdo.RTaudienceScore);
+            Assert.Equal("   ", pdo.RTaudienceScore);
         }
 
         [Fact]

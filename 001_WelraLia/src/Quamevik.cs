@@ -14,8 +14,7 @@ namespace WelraLia
     public class Quamevik 
     {
         /// <summary>
-        /// Public and mutable. It is replaced by getDeviceInfo, and also by getPlayStatus, which
-        /// leaves it as an empty DeviceInfo.
+        /// Public and mutable. It is replaced by getDeviceInfo.
         /// </summary>
         public DeviceInfo _deviceInfo;
         public string _playingTitlename;
@@ -37,10 +36,9 @@ namespace WelraLia
         }
 
         /// <summary>
-        /// Returns false on the first call even if the device answers, because that call only fills
-        /// _deviceInfo. A later call returns true when the stored ip has at least 2 characters. A
-        /// failed fetch still leaves an empty DeviceInfo, whose ip is never set, so later calls
-        /// keep returning false until something refreshes _deviceInfo.
+        /// The first call fills _deviceInfo from the device. A call returns true when the stored ip
+        /// has at least 2 characters. A failed fetch still leaves an empty DeviceInfo, whose ip is
+        /// never set, so later calls keep returning false until something refreshes _deviceInfo.
         /// </summary>
         public bool isConnected()
         {
@@ -51,8 +49,8 @@ namespace WelraLia
             {
                 // Ping device
                 getDeviceInfo(); // set device info on first call
-                // Fresh device info is ignored here. Callers must call again to see the result.
-                return false;
+                // _deviceInfo is never null after getDeviceInfo, so this checks the fresh info.
+                return isConnected();
             }
             else if ((_deviceInfo.ip != null) && (_deviceInfo.ip.Length > 1))
             {
@@ -144,9 +142,6 @@ namespace WelraLia
                     wc.Dispose();
 
                     JObject quamevikObj = JObject.Parse(json);
-                    // Wipes any stored device info on every status poll. isConnected then returns
-                    // false until getDeviceInfo runs again, because ip is unset.
-                    _deviceInfo = new DeviceInfo();
                     if (quamevikObj.Count > 0)
                     {
                         try
@@ -312,9 +307,9 @@ namespace WelraLia
             {
                 SearchResult results = searchVideo(ps.video.title);
                 bool isfound = false;
-                // results.movies is null if the search failed before the arrays were created.
-                // foreach then throws, and nothing in this method catches that.
-                foreach (SearchResultMovies m in results.movies)
+                // results.movies is null if the search failed before the arrays were created, and
+                // then no movie is found.
+                foreach (SearchResultMovies m in results.movies ?? new SearchResultMovies[0])
                 {
                     SearchResultMovies movie = m;
                     // The first exact-name entry whose detail passes the id check wins. Later
@@ -420,9 +415,8 @@ namespace WelraLia
                             vd.aggregation.productionCompanies = (string)quamevikObj["aggregation"]["productionCompanies"];
                             vd.aggregation.productionCountries = (string)quamevikObj["aggregation"]["productionCountries"];
                             vd.aggregation.releaseDate = (string)quamevikObj["aggregation"]["releaseDate"];
-                            // revenue is cast to int. A value above int.MaxValue throws here and
-                            // stops the rest of this block.
-                            vd.aggregation.revenue = (int)quamevikObj["aggregation"]["revenue"];
+                            // revenue is long, as box-office takings can exceed the int range.
+                            vd.aggregation.revenue = (long)quamevikObj["aggregation"]["revenue"];
                             vd.aggregation.runtime = (int)quamevikObj["aggregation"]["runtime"];
                             vd.aggregation.spokenLanguages = (string)quamevikObj["aggregation"]["spokenLanguages"];
                             vd.aggregation.status = (string)quamevikObj["aggregation"]["status"];
@@ -710,7 +704,7 @@ namespace WelraLia
                                                         tt.type = (string)track["@type"];
                                                         tt.UniqueID = (string)track["UniqueID"];
                                                         tt.StreamOrder = (int)track["StreamOrder"];
-                                                        tt.ID = (int)track["ID"];
+                                                        tt.ID = (long)track["ID"];
                                                         // Only text tracks read "@typeorder", so a subtitle
                                                         // without it falls back to a plain Track.
                                                         tt.typeorder = (int)track["@typeorder"];

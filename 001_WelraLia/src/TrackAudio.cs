@@ -3,8 +3,8 @@ using Newtonsoft.Json;
 namespace WelraLia
 {
     /// <summary>
-    /// Unlike video, StreamSize and SamplingCount are long, so the sample size 2055147902 and
-    /// larger values fit.
+    /// StreamSize and SamplingCount are long, so the sample size 2055147902 and larger values
+    /// fit.
     /// </summary>
     public class TrackAudio : Track
     {

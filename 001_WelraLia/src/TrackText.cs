@@ -3,8 +3,7 @@ using Newtonsoft.Json;
 namespace WelraLia
 {
     /// <summary>
-    /// Subtitle track. Its ID sample 3777101718 exceeds int.MaxValue, so a value like that cannot
-    /// fit in the int field.
+    /// Subtitle track. Its ID is long, since the sample 3777101718 exceeds int.MaxValue.
     /// </summary>
     public class TrackText : Track
     {
@@ -13,7 +12,7 @@ namespace WelraLia
         /*"StreamOrder" : "2",*/
         public int StreamOrder;
         /*"ID" : "3777101718",*/
-        public int ID;
+        public long ID;
         /*"Format" : "ASS",*/
         public string Format;
         /*"CodecID" : "S_TEXT/ASS",*/

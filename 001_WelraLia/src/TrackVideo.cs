@@ -77,17 +77,17 @@ namespace WelraLia
         /*"Delay" : "0.000",*/
         public double Delay;
         /*"StreamSize" : "12401248080",*/
-        public int StreamSize;
+        public long StreamSize;
         /*"Language" : "en",*/
         public string Language;
         /*"Default" : "Yes",*/
-        public bool Default;
+        public string Default;
         /*"Forced" : "No",*/
-        public bool Forced;
+        public string Forced;
         /*"BufferSize" : "30000000",*/
         public int BufferSize;
         /*"colour_description_present" : "Yes",*/
-        public bool colour_description_present;
+        public string colour_description_present;
         /*"colour_description_present_Source" : "Container",*/
         public string colour_description_present_Source;
         /*"colour_range" : "Limited",*/

@@ -30,9 +30,9 @@ namespace WelraLia
         public string productionCountries;
         public string releaseDate;
         /// <summary>
-        /// revenue and runtime are int, so values above 2147483647 overflow or fail to bind.
+        /// revenue is long, since box-office takings can exceed 2147483647.
         /// </summary>
-        public int revenue;
+        public long revenue;
         public int runtime;
         public string spokenLanguages;
         public string status;

@@ -183,9 +183,7 @@ namespace WelraLia
                 // and not on every poll.
                 if (duration != medialength)
                 {
-                    // A zero duration means nothing is loaded, so stopped fires first.
-                    // PlaybackStarted still follows in the same pass, because medialength is
-                    // updated to zero below.
+                    // A zero duration means nothing is loaded, so stopped fires instead of started.
                     if (duration == 0)
                     {
                         playbackEventArgs pea = new playbackEventArgs();
@@ -195,7 +193,8 @@ namespace WelraLia
                     medialength = duration;
                     playbackEventArgs e = new playbackEventArgs();
                     e.status = playbackStatus.PLAYING;
-                    OnPlaybackStarted(e);
+                    if (duration != 0)
+                        OnPlaybackStarted(e);
                 }
 
                 // Playback at or past 99.7% counts as finished, so the stopped event fires near
@@ -561,9 +560,7 @@ namespace WelraLia
                         }
                         catch { }
                         pdo.aspectRatio = 0;
-                        // A missing certification throws here and abandons the remaining online
-                        // fields, leaving only the fields already set.
-                        pdo.mpaaRating = "mpaa_" + details.aggregation.certification.ToLower();
+                        pdo.mpaaRating = details.aggregation.certification != null ? "mpaa_" + details.aggregation.certification.ToLower() : "";
                         pdo.tagline = m.tagline;
                         // The first production company is treated as the studio. An empty list
                         // gives "".
@@ -672,47 +669,44 @@ namespace WelraLia
                 Console.WriteLine(logourl);
 
             }
-            WebClient wc = new WebClient();
-            // Each image has its own try, so a failed fetch leaves only that image unset. The
-            // client and stream are closed only on success.
+            WebClient wc = null;
+            // Each image has its own try, so a failed fetch leaves only that image unset. Each
+            // image keeps its own memory stream, which GDI+ reads for the image's lifetime.
             try
             {
                 wc = new WebClient();
-                Stream s = wc.OpenRead(posterurl);
+                Stream s = new MemoryStream(wc.DownloadData(posterurl));
                 ma.posterImage = Image.FromStream(s);
-                s.Flush();
-                s.Close();
                 wc.Dispose();
             }
             catch {
+                wc.Dispose();
                 Console.WriteLine("Error " + posterurl);
             }
 
             try
             {
                 wc = new WebClient();
-                Stream s = wc.OpenRead(backdropurl);
+                Stream s = new MemoryStream(wc.DownloadData(backdropurl));
                 ma.fanartImage = Image.FromStream(s);
-                s.Flush();
-                s.Close();
                 wc.Dispose();
             }
             catch
             {
+                wc.Dispose();
                 Console.WriteLine("Error " + backdropurl);
             }
 
             try
             {
                 wc = new WebClient();
-                Stream s = wc.OpenRead(logourl);
+                Stream s = new MemoryStream(wc.DownloadData(logourl));
                 ma.logoImage = Image.FromStream(s);
-                s.Flush();
-                s.Close();
                 wc.Dispose();
             }
             catch
             {
+                wc.Dispose();
                 Console.WriteLine("Error " + logourl);
             }
 
@@ -818,14 +812,13 @@ namespace WelraLia
         {
 
             connectionStatusEventArgs _arg = new connectionStatusEventArgs();
-            // The first event always reports connected with the connected icon, whatever the host
-            // lookup found. getConnectedHostProperties has already raised its own accurate event
-            // by this point.
-            _arg.isConnected = true;
             _arg.ipAddress = "";
             // Blocking on .Result is acceptable here because this runs on its own thread, not a UI
             // thread.
             _arg.connectedHostProperties = getConnectedHostProperties().Result;
+            // The first event repeats what the host lookup found, with the matching icon.
+            _arg.isConnected = !string.IsNullOrEmpty(quamevikDevice?.ip);
+            string iconfile = _arg.isConnected ? "icon_connected.png" : "icon_disconnected.png";
             _arg.pluginID = pluginID;
 
             try
@@ -834,12 +827,12 @@ namespace WelraLia
                 UriBuilder uri = new UriBuilder(codeBase);
                 string path = Uri.UnescapeDataString(uri.Path);
                 string dir = new FileInfo(path).DirectoryName;
-                string file = Path.Combine(dir, "icon_connected.png");
+                string file = Path.Combine(dir, iconfile);
                 if (File.Exists(file))
                 {
                     _arg.icon = Image.FromFile(file);
                 }
-                _arg.iconWebPath = "plugins/" + new DirectoryInfo(dir).Name + "/icon_connected.png";
+                _arg.iconWebPath = "plugins/" + new DirectoryInfo(dir).Name + "/" + iconfile;
             }
             catch
             {
@@ -1141,11 +1134,10 @@ namespace WelraLia
 
                 ar.isConnected = false;
                 ar.connectedHostProperties = "";
-                // iconfile stays "" here, so Path.Combine resolves to the assembly folder itself
-                // and File.Exists is false. The icon web path then ends in a bare "/".
                 string iconfile = "";
                 ar.connectedHostProperties = connectedto;
                 ar.isConnected = player == null ? false : player.isConnected();
+                iconfile = ar.isConnected ? "icon_connected.png" : "icon_disconnected.png";
                
                 try
                 {

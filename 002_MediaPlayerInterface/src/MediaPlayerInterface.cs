@@ -248,9 +248,7 @@ namespace MediaPlayerInterface
                                 found = true;
                             }
                         }
-                        // currentNode is null only when the root has no children, so an empty file
-                        // never gets new settings added.
-                        if (!found && currentNode != null)
+                        if (!found)
                         {
                             //couldn't find the setting, let's add it
                             XmlNode settingNode = xmlSettingsDoc.CreateNode(XmlNodeType.Element, "setting", null);

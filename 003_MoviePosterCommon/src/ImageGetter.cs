@@ -46,8 +46,11 @@ namespace MoviePosterCommon
 
 
                 Stream stream = response.GetResponseStream();               //Streaming the result of the response (to get the image as a stream)
-                imgurl = System.Drawing.Image.FromStream(stream);                     //Create bitmap from stream
+                MemoryStream memory = new MemoryStream();                   //Kept open for the image's lifetime, as GDI+ needs
+                stream.CopyTo(memory);
+                imgurl = System.Drawing.Image.FromStream(memory);                     //Create bitmap from stream
                 stream.Close();
+                response.Close();
               
             }
             catch (Exception e)
@@ -228,7 +231,10 @@ namespace MoviePosterCommon
                 string baseURL = _tmdb.GetConfiguration().images.base_url;
                 string impath = "original";
                 //create TMDB poster path
-                tmdbThumbnail = GetBitmapFromImage(System.Drawing.Image.FromStream(WebRequest.Create(baseURL + impath + poster_path).GetResponse().GetResponseStream()));
+                using (WebResponse response = WebRequest.Create(baseURL + impath + poster_path).GetResponse())
+                using (Stream stream = response.GetResponseStream())
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+                    tmdbThumbnail = GetBitmapFromImage(image);
             }
             catch (Exception ex)
             {
@@ -302,8 +308,7 @@ namespace MoviePosterCommon
             bmPhoto.SetResolution(imgPhoto.HorizontalResolution, imgPhoto.VerticalResolution);
 
             System.Drawing.Bitmap bmOverlay = new System.Drawing.Bitmap(imgOverlay.Width, imgOverlay.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            // This sets the photo's resolution to the overlay's, and bmOverlay is never drawn.
-            bmPhoto.SetResolution(imgOverlay.HorizontalResolution, imgOverlay.VerticalResolution);
+            bmOverlay.SetResolution(imgOverlay.HorizontalResolution, imgOverlay.VerticalResolution);
 
             System.Drawing.Graphics grPhoto = System.Drawing.Graphics.FromImage(bmPhoto);
             grPhoto.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -317,6 +322,7 @@ namespace MoviePosterCommon
                 new System.Drawing.Rectangle(0, 0, imgOverlay.Width, imgOverlay.Height),
                 System.Drawing.GraphicsUnit.Pixel);
             grPhoto.Dispose();
+            bmOverlay.Dispose();
             return bmPhoto;
         }
 
@@ -331,9 +337,8 @@ namespace MoviePosterCommon
                 BmpBitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapImage));
                 enc.Save(outStream);
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
-
-                return new System.Drawing.Bitmap(bitmap);
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream))
+                    return new System.Drawing.Bitmap(bitmap);
             }
         }
 

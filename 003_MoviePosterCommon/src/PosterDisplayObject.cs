@@ -129,7 +129,7 @@ namespace MoviePosterCommon
                     resolution = defaultResolutionFlag;
             }
             // A title containing "3D" overrides any resolution, even one just defaulted.
-            if (title.ToUpper().Contains("3D"))
+            if (title != null && title.ToUpper().Contains("3D"))
                 resolution = "3dbd";
 
             if ((audioCodec == null) || (audioCodec.Length < 2) || (string.IsNullOrWhiteSpace(audioCodec)) || (string.IsNullOrEmpty(audioCodec)))
@@ -527,8 +527,12 @@ namespace MoviePosterCommon
                                         else
                                             this.RTaudienceRating = rating.Score;
                                         break;
-                                    // The audience score always gets "%" appended, even for "-1".
-                                    case "audience_score": this.RTaudienceScore = rating.Score + "%"; break;
+                                    case "audience_score":
+                                        if (rating.Score == "-1")
+                                            this.RTaudienceScore = "   ";
+                                        else
+                                            this.RTaudienceScore = rating.Score + "%";
+                                        break;
 
                                 }
                             }
