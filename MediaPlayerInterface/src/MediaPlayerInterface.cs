@@ -228,12 +228,10 @@ namespace MediaPlayerInterface
                     foreach (MediaPlayerSetting setting in settings) // For each <Setting> Node
                     {
                         bool found = false;
-                        XmlNode currentNode = null;
                         // Every child is checked without stopping at the first match, so duplicate
                         // names in the file are all updated.
                         foreach (XmlNode exisitingSetting in existingSettingNodes)
                         {
-                            currentNode = exisitingSetting;
                             // Assumes each child has a settingname element; a comment or foreign
                             // element gives null and aborts the whole save through the catch.
                             if (exisitingSetting.SelectSingleNode("settingname").InnerText == setting.settingName)

@@ -36,7 +36,7 @@ namespace MoviePosterCommon
         public static System.Drawing.Image getBitmapFromUrl(string url)   
         {
             // On failure a 1x1 blank bitmap is returned instead of null.
-            System.Drawing.Image imgurl = new System.Drawing.Bitmap(1,1);
+            System.Drawing.Image image = new System.Drawing.Bitmap(1,1);
 
             try
             {
@@ -48,7 +48,7 @@ namespace MoviePosterCommon
                 Stream stream = response.GetResponseStream();               //Streaming the result of the response (to get the image as a stream)
                 MemoryStream memory = new MemoryStream();                   //Kept open for the image's lifetime, as GDI+ needs
                 stream.CopyTo(memory);
-                imgurl = System.Drawing.Image.FromStream(memory);                     //Create bitmap from stream
+                image = System.Drawing.Image.FromStream(memory);                      //Create bitmap from stream
                 stream.Close();
                 response.Close();
               
@@ -58,7 +58,7 @@ namespace MoviePosterCommon
                 // Unable to get Image
                 Console.WriteLine("Error getting image from URL: "+url + " - "+ e.Message);
             }
-            return imgurl;
+            return image;
         }
 
         /// <summary>
@@ -78,12 +78,11 @@ namespace MoviePosterCommon
                 if (apikey.Length > 0)
                     key = apikey;
 
-                Client movie = new Client(key);
+                Client client = new Client(key);
                 // Drops any "_" suffix before the lookup, though moviedata keeps the full id.
                 string id = (imdbid.Contains('_')) ? imdbid.Substring(0, imdbid.IndexOf('_')) : imdbid;
-                fanartTV.MovieData moviedata = movie.getMovieData(id, fanartTV.Type.all, fanartTV.Sort.mostPopular, "en", false);
+                fanartTV.MovieData moviedata = client.getMovieData(id, fanartTV.Type.all, fanartTV.Sort.mostPopular, "en", false);
                 moviedata.imdb_id = imdbid;
-                WebClient wc = new WebClient();
                 if (moviedata.MovieBackground.Count > 0)
                 {
                     string urlSource = moviedata.MovieBackground[0].url;
@@ -100,9 +99,9 @@ namespace MoviePosterCommon
                 {
                         try
                         {
-                            string baseURL = tmdb.GetConfiguration().images.base_url + "original" + foundMovie.backdrop_path;
-                    Uri bgURL = new Uri(baseURL);
-                    extra.backgroundImage = baseURL;
+                            string backdropURL = tmdb.GetConfiguration().images.base_url + "original" + foundMovie.backdrop_path;
+                    Uri bgURL = new Uri(backdropURL);
+                    extra.backgroundImage = backdropURL;
                         }
                         catch (Exception e)
                         {

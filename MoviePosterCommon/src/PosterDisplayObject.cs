@@ -90,17 +90,15 @@ namespace MoviePosterCommon
                 this.tagline = (tv.name == null) ? "" : tv.name;
                 this.aspectRatio = 0;
                 this.audioCodec = "";
-                this.audioChanels = (int)0;
+                this.audioChanels = 0;
                 this.videoCodec = "";
                 this.totalTime = 0;
                 this.cast = new Dictionary<string, string>();
                 this.motionPosterPath = "";
                 this.ShowMotionPoster = false;
                 this.resolution = "0";
-                int i = tv.id;
                 this.imdbid = Convert.ToString(tv.id);
                 this.thumbnail = (tv.poster_path == null) ? "" : tv.poster_path;
-                 System.ComponentModel.DateTimeConverter convert = new System.ComponentModel.DateTimeConverter();
                  // Any failure, such as a null networks list, is swallowed, leaving the fields set
                  // so far.
                  if (tv.networks.Count > 0)
@@ -240,12 +238,11 @@ namespace MoviePosterCommon
                 }
                 catch { }
                 this.audioCodec = "";
-                this.audioChanels = (int)0;
+                this.audioChanels = 0;
                 this.videoCodec = "";
                 this.plotOutline = (movie.overview == null) ? "" : movie.overview;
                 try
                 {
-                    var durr = movie.runtime;
                     this.totalTime = Convert.ToDouble(movie.runtime);
                 }
                 catch
@@ -325,9 +322,7 @@ namespace MoviePosterCommon
                             if (countCurrent != foundMovie.vote_count)
                             {
                                 this.tmdbid = foundMovie.id;
-                                int newVoteCount = foundMovie.vote_count;
                                 this.TmdbVoteCount = foundMovie.vote_count;
-                                double newAverage = foundMovie.vote_average;
                                 this.TmdbVoteAverage = foundMovie.vote_average;
                                 returnValue = true;
                             }
@@ -350,9 +345,7 @@ namespace MoviePosterCommon
                             int countCurrent = this.TmdbVoteCount;
                             if (countCurrent != tvShow.vote_count)
                             {
-                                int newVoteCount = tvShow.vote_count;
                                 this.TmdbVoteCount = tvShow.vote_count;
-                                double newAverage = tvShow.vote_average;
                                 this.TmdbVoteAverage = tvShow.vote_average;
                                 returnValue = true;
                             }
@@ -495,14 +488,14 @@ namespace MoviePosterCommon
             {
                 if ((this.RTcriticRating == null) || (this.RTcriticRating.Length <= 2) || (this.RTaudienceRating == null) || (this.RTaudienceRating.Length <= 2))
                 {
-                    CherryTomato.Tomato CherryTomato = new CherryTomato.Tomato(APIKeys.rottenTomatoeskey);
+                    CherryTomato.Tomato tomato = new CherryTomato.Tomato(APIKeys.rottenTomatoeskey);
                     // Strips the leading "t" characters and any "_" suffix; for example
                     // "tt0123456_2" becomes "0123456".
                     string targetIMDB = this.imdbid.TrimStart('t');
                     if (imdbid.Contains('_'))
                         targetIMDB = targetIMDB.Substring(0, targetIMDB.IndexOf('_'));
 
-                    CherryTomato.Entities.Movie foundMovie = CherryTomato.FindMovieByIMDB(targetIMDB);
+                    CherryTomato.Entities.Movie foundMovie = tomato.FindMovieByIMDB(targetIMDB);
                     if ((foundMovie != null) && (foundMovie.Ratings.Count > 0))
                     {
 
@@ -592,7 +585,6 @@ namespace MoviePosterCommon
             this.mpaaRating = (game.esrb == null) ? "" : game.esrb;
             this.aspectRatio = 0;
             this.filename = (game.title == null) ? "" : game.title;
-            DateTime releaseDate = game.releaseDate;
             this.released = game.releaseDate;
             this.thumbnail = (game.thumbnailURL == null) ? "" : game.thumbnailURL; 
             this.banner = (game.bannerURL == null) ? "" : game.bannerURL;
@@ -611,15 +603,13 @@ namespace MoviePosterCommon
                     System.Net.WebClient wc = new System.Net.WebClient();
                     // "+" in the URL is replaced by "%20" so spaces are encoded correctly.
                     byte[] imageBytes = wc.DownloadData(game.coverURL.Replace("+", "%20"));
-                    System.Drawing.Bitmap bmpScreenshot = new System.Drawing.Bitmap(32,32);
-                    bmpScreenshot = new System.Drawing.Bitmap(new System.IO.MemoryStream(imageBytes));
+                    System.Drawing.Bitmap bmpScreenshot = new System.Drawing.Bitmap(new System.IO.MemoryStream(imageBytes));
                     this.poster = MoviePosterCommon.ImageGetter.GetBitmapFromImage(bmpScreenshot);
                     // The bitmap is frozen so it can be used across threads; if the cover fails,
                     // fanart is not fetched either.
                     this.poster.Freeze();
                     System.Net.WebClient wc2 = new System.Net.WebClient();
                     byte[] fanartBytes = wc2.DownloadData(game.fanartURL.Replace("+", "%20"));
-                    bmpScreenshot = new System.Drawing.Bitmap(32,32);
                     bmpScreenshot = new System.Drawing.Bitmap(new System.IO.MemoryStream(fanartBytes));
                     this.fanartImage = MoviePosterCommon.ImageGetter.GetBitmapFromImage(bmpScreenshot);
                     this.fanartImage.Freeze();
