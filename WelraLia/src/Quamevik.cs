@@ -137,9 +137,6 @@ namespace WelraLia
                 try
                 {
                     json = wc.DownloadString(url);
-                    // Disposing inside the using block is redundant but harmless, because Dispose
-                    // may be called twice.
-                    wc.Dispose();
 
                     JObject quamevikObj = JObject.Parse(json);
                     if (quamevikObj.Count > 0)
@@ -206,8 +203,7 @@ namespace WelraLia
             // A null title is sent as an empty query. EscapeDataString percent-encodes spaces and
             // reserved characters, so "Heat & Dust" becomes "Heat%20%26%20Dust".
             string formedPath = "Http://" + hostaddress + ":" + this.tcpPort + "/Poster/v2/searchAggregation?q="+Uri.EscapeDataString(title ?? string.Empty)+"&type="+searchType+"&start=0&count=-1";
-            SearchResult r;
-            r = new SearchResult();
+            SearchResult r = new SearchResult();
             
 
             using (var wc = new System.Net.WebClient())
@@ -217,7 +213,6 @@ namespace WelraLia
                 try
                 {
                     json = wc.DownloadString(formedPath);
-                    wc.Dispose();
 
                     JObject quamevikObj = JObject.Parse(json);
                     if (quamevikObj.Count > 0)
@@ -242,36 +237,36 @@ namespace WelraLia
                             r.collections = new SearchResultCollections[r.collectionSize];
 
 
-                            JArray movies2 = (JArray)quamevikObj["movies"];
-                            if ((movies2 != null) && movies2.Count > 0) // if "movies" exist
+                            JArray movieList = (JArray)quamevikObj["movies"];
+                            if ((movieList != null) && movieList.Count > 0) // if "movies" exist
                             {
-                                for (int i = 0; i < movies2.Count; i++)
+                                for (int i = 0; i < movieList.Count; i++)
                                 {
                                     // Assigns through an indexer without creating the element
                                     // first. This only works if SearchResultMovies is a struct. If
                                     // it were a class, the element would be null here.
                                     r.movies[i].keyName = new KeyName();
-                                    r.movies[i].keyName.filterName = (string)movies2[i]["keyName"]["filterName"];
-                                    r.movies[i].keyName.keyNumber = (string)movies2[i]["keyName"]["keyNumber"];
-                                    r.movies[i].keyName.start = (string)movies2[i]["keyName"]["start"];
+                                    r.movies[i].keyName.filterName = (string)movieList[i]["keyName"]["filterName"];
+                                    r.movies[i].keyName.keyNumber = (string)movieList[i]["keyName"]["keyNumber"];
+                                    r.movies[i].keyName.start = (string)movieList[i]["keyName"]["start"];
                                     r.movies[i].aggregation = new SearchAggregation();
-                                    r.movies[i].aggregation.id = (int)movies2[i]["aggregation"]["id"];
-                                    r.movies[i].aggregation.parentId = (int)movies2[i]["aggregation"]["parentId"];
-                                    r.movies[i].aggregation.collectionId = (int)movies2[i]["aggregation"]["collectionId"];
-                                    r.movies[i].aggregation.aggregationId = (int)movies2[i]["aggregation"]["aggregationId"];
-                                    r.movies[i].aggregation.type = (int)movies2[i]["aggregation"]["type"];
-                                    r.movies[i].aggregation.favor = (bool)movies2[i]["aggregation"]["favor"];
-                                    r.movies[i].aggregation._lock = (bool)movies2[i]["aggregation"]["lock"];
-                                    r.movies[i].aggregation.voteAverage = (double)movies2[i]["aggregation"]["voteAverage"];
-                                    r.movies[i].aggregation.name = (string)movies2[i]["aggregation"]["name"];
-                                    r.movies[i].aggregation.isBluRay = (bool)movies2[i]["aggregation"]["isBluRay"];
-                                    r.movies[i].aggregation.is3d = (bool)movies2[i]["aggregation"]["is3d"];
-                                    r.movies[i].aggregation.is4k = (bool)movies2[i]["aggregation"]["is4k"];
-                                    r.movies[i].aggregation.isHdr = (bool)movies2[i]["aggregation"]["isHdr"];
-                                    r.movies[i].aggregation.isFHD = (bool)movies2[i]["aggregation"]["isFHD"];
-                                    r.movies[i].aggregation.is2k = (bool)movies2[i]["aggregation"]["is2k"];
-                                    r.movies[i].aggregation.isHD = (bool)movies2[i]["aggregation"]["isHD"];
-                                    r.movies[i].aggregation.isDvd = (bool)movies2[i]["aggregation"]["isDvd"];
+                                    r.movies[i].aggregation.id = (int)movieList[i]["aggregation"]["id"];
+                                    r.movies[i].aggregation.parentId = (int)movieList[i]["aggregation"]["parentId"];
+                                    r.movies[i].aggregation.collectionId = (int)movieList[i]["aggregation"]["collectionId"];
+                                    r.movies[i].aggregation.aggregationId = (int)movieList[i]["aggregation"]["aggregationId"];
+                                    r.movies[i].aggregation.type = (int)movieList[i]["aggregation"]["type"];
+                                    r.movies[i].aggregation.favor = (bool)movieList[i]["aggregation"]["favor"];
+                                    r.movies[i].aggregation._lock = (bool)movieList[i]["aggregation"]["lock"];
+                                    r.movies[i].aggregation.voteAverage = (double)movieList[i]["aggregation"]["voteAverage"];
+                                    r.movies[i].aggregation.name = (string)movieList[i]["aggregation"]["name"];
+                                    r.movies[i].aggregation.isBluRay = (bool)movieList[i]["aggregation"]["isBluRay"];
+                                    r.movies[i].aggregation.is3d = (bool)movieList[i]["aggregation"]["is3d"];
+                                    r.movies[i].aggregation.is4k = (bool)movieList[i]["aggregation"]["is4k"];
+                                    r.movies[i].aggregation.isHdr = (bool)movieList[i]["aggregation"]["isHdr"];
+                                    r.movies[i].aggregation.isFHD = (bool)movieList[i]["aggregation"]["isFHD"];
+                                    r.movies[i].aggregation.is2k = (bool)movieList[i]["aggregation"]["is2k"];
+                                    r.movies[i].aggregation.isHD = (bool)movieList[i]["aggregation"]["isHD"];
+                                    r.movies[i].aggregation.isDvd = (bool)movieList[i]["aggregation"]["isDvd"];
                                 }
                             }
                   
@@ -298,8 +293,7 @@ namespace WelraLia
         /// </summary>
         public VideoDetails getNowPlayingMovie()
         {
-            VideoDetails vd;
-            vd = new VideoDetails();
+            VideoDetails vd = new VideoDetails();
             PlayStatus ps = getPlayStatus();
             
             // test currently playing
@@ -309,9 +303,8 @@ namespace WelraLia
                 bool isfound = false;
                 // results.movies is null if the search failed before the arrays were created, and
                 // then no movie is found.
-                foreach (SearchResultMovies m in results.movies ?? new SearchResultMovies[0])
+                foreach (SearchResultMovies movie in results.movies ?? new SearchResultMovies[0])
                 {
-                    SearchResultMovies movie = m;
                     // The first exact-name entry whose detail passes the id check wins. Later
                     // duplicates, such as other editions, are skipped, but details are still
                     // fetched for earlier entries that fail the check.
@@ -351,8 +344,7 @@ namespace WelraLia
         public VideoDetails getVideoDetails(int id)
         {
             string url = "Http://" + hostaddress + ":" + this.tcpPort + "/QuamevikPoster/getDetail?id="+ id;
-            VideoDetails vd;
-            vd = new VideoDetails();
+            VideoDetails vd = new VideoDetails();
 
             using (var wc = new System.Net.WebClient())
             {
@@ -361,7 +353,6 @@ namespace WelraLia
                 try
                 {
                     json = wc.DownloadString(url);
-                    wc.Dispose();
   
                     JObject quamevikObj = JObject.Parse(json);
                     if (quamevikObj.Count > 0)
@@ -440,15 +431,14 @@ namespace WelraLia
                             // A missing "aggregations" key makes Count throw a null reference,
                             // which is logged under the search-results message.
                             vd.aggregations = new VideoFileAggregation[aggregations.Count];
-                            int counter2 = 0;
+                            int counter = 0;
                             foreach (JToken token in aggregations)
                                 {
                                     JObject aggTemp = (JObject)token;
 
-                                    VideoFileAggregation fileAggregation;
-                                    fileAggregation = new VideoFileAggregation();
+                                    VideoFileAggregation fileAggregation = new VideoFileAggregation();
 
-                                    // Empty entries are skipped without advancing counter2, so
+                                    // Empty entries are skipped without advancing counter, so
                                     // they leave trailing null slots at the end of the array.
                                     if (aggTemp.Count > 0)
                                     {
@@ -473,8 +463,8 @@ namespace WelraLia
                                         // Per-file aggregation is left as an empty object. Only
                                         // the top level reads the aggregation block.
                                         fileAggregation.aggregation = new VideoDetailAggregation();
-                                        vd.aggregations[counter2] = fileAggregation;
-                                        counter2++;
+                                        vd.aggregations[counter] = fileAggregation;
+                                        counter++;
                                     }
                                 }
                             
@@ -503,8 +493,7 @@ namespace WelraLia
         public VideoInfoV2 getVideoInfoV2(int id)
         {
             string url = "Http://" + hostaddress + ":" + this.tcpPort + "/Poster/v2/getVideoInfo?id=" + id;
-            VideoInfoV2 vid;
-            vid = new VideoInfoV2();
+            VideoInfoV2 vid = new VideoInfoV2();
 
             using (var wc = new System.Net.WebClient())
             {
@@ -513,7 +502,6 @@ namespace WelraLia
                 try
                 {
                     json = wc.DownloadString(url);
-                    wc.Dispose();
 
                     Console.WriteLine(json);
 
@@ -551,15 +539,15 @@ namespace WelraLia
                                 Console.WriteLine(vid.mediaJson);
                                 try
                                 {
-                                    string json2 = (string)vid.mediaJson;
+                                    string cleanedJson = vid.mediaJson;
                                     // Newlines, carriage returns and tabs are removed before
                                     // parsing. This also removes them from inside string values.
-                                    json2 = json2.Replace("\n", string.Empty);
-                                    json2 = json2.Replace("\r", string.Empty);
-                                    json2 = json2.Replace("\t", string.Empty);
+                                    cleanedJson = cleanedJson.Replace("\n", string.Empty);
+                                    cleanedJson = cleanedJson.Replace("\r", string.Empty);
+                                    cleanedJson = cleanedJson.Replace("\t", string.Empty);
 
-                                    Console.WriteLine(json2);
-                                    JObject mediaJson = JObject.Parse(json2);
+                                    Console.WriteLine(cleanedJson);
+                                    JObject mediaJson = JObject.Parse(cleanedJson);
                                     if (mediaJson.Count > 0)
                                     {
                                         // vid.mediaJsonV2 must already be constructed by
@@ -567,7 +555,7 @@ namespace WelraLia
                                         // MediaJson error.
                                         vid.mediaJsonV2.media = new Media();
                                         vid.mediaJsonV2.media.@ref = (string)mediaJson["media"]["@ref"];
-                                        JArray tracks = (JArray)(mediaJson["media"]["track"]);
+                                        JArray tracks = (JArray)mediaJson["media"]["track"];
                                         // Sized to the full track count. Every case, including
                                         // failures, fills exactly one slot and advances counter,
                                         // so counter stays equal to the token index.
