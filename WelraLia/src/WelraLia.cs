@@ -128,14 +128,14 @@ namespace WelraLia
 
         public void setPluginConfigLocation(string configRootPath, int instance)
         {
-            string _x = "";
+            string suffix = "";
             if (instance > 0)
-                _x = "_" + instance;
+                suffix = "_" + instance;
 
             // The folder name includes the assembly version. Each build version therefore reads
             // its own config.xml, and a new version starts again from the defaults. Instance 0 has
             // no suffix, while instance 2 appends "_2".
-            ConfigRootLocation = Path.Combine(configRootPath, "QUAMEVIK_" + Assembly.GetExecutingAssembly().GetName().Version + _x);
+            ConfigRootLocation = Path.Combine(configRootPath, "QUAMEVIK_" + Assembly.GetExecutingAssembly().GetName().Version + suffix);
             if (!Directory.Exists(ConfigRootLocation))
             {
                 Directory.CreateDirectory(ConfigRootLocation);
@@ -172,12 +172,12 @@ namespace WelraLia
                 }
                 // Durations arrive in milliseconds and are held in seconds. A duration of
                 // 7,200,000 ms gives 7200 s.
-                double duration = (double)ps.video.duration / 1000;
+                double duration = ps.video.duration / 1000;
                 // Position is a fraction of the whole file, from 0 to 1. A position of 3,600,000
                 // ms in 7,200,000 ms gives 0.5. A zero duration divides zero by zero, or a
                 // positive value by zero, which yields NaN or infinity rather than an exception.
-                double position = ((double)ps.video.currentPosition / 1000) / ((double)ps.video.duration / 1000);
-                double length = (double)ps.video.duration / 1000;
+                double position = (ps.video.currentPosition / 1000) / (ps.video.duration / 1000);
+                double length = ps.video.duration / 1000;
                 // A change in the reported duration is taken as a new item starting. medialength
                 // holds the last seen length, so the started event fires once per distinct length
                 // and not on every poll.
@@ -222,7 +222,7 @@ namespace WelraLia
                 // from the player. Starting at 20:00 local with 3600 s elapsed and 7200 s total
                 // gives a start of 19:00 and a finish of 21:00.
                 DateTime movieStart = DateTime.Now.Subtract(timeinmovie);
-                pp.finishTime = (movieStart.Add(total));
+                pp.finishTime = movieStart.Add(total);
                 pp.startTime = movieStart;
 
 
@@ -894,46 +894,46 @@ namespace WelraLia
 
             // A setting that throws, such as a null settingData in a bool case, is logged and
             // skipped, and loading continues with the rest.
-            foreach (MediaPlayerSetting settingfile in settings)
+            foreach (MediaPlayerSetting setting in settings)
             {
                 try
                 {
-                    switch (settingfile.settingName)
+                    switch (setting.settingName)
                     {
                         case "active":
                             // Only "true" in any case enables the plugin. Anything else, including
                             // a missing value, disables it.
-                            active = settingfile.settingData.ToLower() == "true" ? true : false;
+                            active = setting.settingData.ToLower() == "true";
                             break;
                         case "priority":
                             try
                             {
                                 // A priority that cannot be parsed falls back to 10, not to the
                                 // default of 2 in the config file.
-                                priority = Convert.ToInt32(settingfile.settingData);
+                                priority = Convert.ToInt32(setting.settingData);
                             }
                             catch { priority = 10; }
                             break;
                         case "playeraddress":
-                            ServerAddress = settingfile.settingData;
+                            ServerAddress = setting.settingData;
                             break;
                         case "port":
                             try
                             {
-                                ServerPort = Convert.ToInt32(settingfile.settingData);
+                                ServerPort = Convert.ToInt32(setting.settingData);
                             }
                             catch { ServerPort = 9529; }
                             break;
                         case "uselibrary":
-                            this.getposterlistfromlibrary = settingfile.settingData.ToLower() == "true" ? true : false;
+                            this.getposterlistfromlibrary = setting.settingData.ToLower() == "true";
                             break;
                         case "onlyrecent":
-                            onlygetrecentfromlibrary = settingfile.settingData.ToLower() == "true" ? true : false;
+                            onlygetrecentfromlibrary = setting.settingData.ToLower() == "true";
                             break;
                         case "pollingfrequency":
                             try
                             {
-                                pollingFrequency = Convert.ToInt32(settingfile.settingData);
+                                pollingFrequency = Convert.ToInt32(setting.settingData);
                             }
                             catch
                             {
@@ -994,20 +994,20 @@ namespace WelraLia
             bool _return = false;
             string _returnMessage = "";
 
-            string _zaddress = "";
-            int _zport = 0;
+            string address = "";
+            int port = 0;
 
-            foreach (MediaPlayerSetting settingfile in settings.settingsList)
+            foreach (MediaPlayerSetting setting in settings.settingsList)
             {
-                switch (settingfile.settingName)
+                switch (setting.settingName)
                 {
                     case "playeraddress":
-                        _zaddress = settingfile.settingData;
+                        address = setting.settingData;
                         break;
                     case "port":
                         // A port that cannot be parsed throws straight to the caller, since this
                         // loop has no try.
-                        _zport = Convert.ToInt32(settingfile.settingData);
+                        port = Convert.ToInt32(setting.settingData);
                         break;
 
                     default:
@@ -1022,7 +1022,7 @@ namespace WelraLia
             testdevicetype = "";
             testdeviceip = "";
             
-            Quamevik testplayer = new Quamevik(_zaddress, _zport);
+            Quamevik testplayer = new Quamevik(address, port);
             DeviceInfo testdevice = testplayer.getDeviceInfo();
             testdevicename = testdevice.model;
             testdevicetype = testdevice.firmware;
