@@ -25,7 +25,7 @@ namespace WelraLia
         private string pluginID;
         private bool connectioninProgress = false;
         private Thread listenThread;
-        private playbackStatus playStatus = 0;
+        private playbackStatus playStatus = playbackStatus.PLAYING;
         private bool listenForMediaPlayer = false;
         public bool getposterlistfromlibrary = false;
         public bool onlygetrecentfromlibrary = true;
